@@ -818,7 +818,7 @@ namespace ElleLin
             where Req:BaseRequest
             where Rsp:BaseResponse
         {
-            Rsp rsp = default(Rsp);
+            Rsp rsp = Activator.CreateInstance<Rsp>();
             try
             {
                 string str = JsonConvert.SerializeObject(ReqParas);

@@ -436,10 +436,9 @@ namespace RensaZa.PMS.Modules
             #region 局部方法，设置指定控件默认值
             void GetDefaultText(Control ctrl)
             {
-                // Dictionary.Add throws on a repeated name, which here is outside any try, so two
-                // controls sharing a Name (or an empty Name twice) stop collection for the whole
-                // form.
-                dicDefaultText.Add(ctrl.Name, ctrl.Text);
+                // The indexer, as a name may already be stored: a tab page is collected by its
+                // TabControl below before the recursion reaches it.
+                dicDefaultText[ctrl.Name] = ctrl.Text;
 
                 #region 常用部分控件处理
                 if (ctrl is DataGridView)

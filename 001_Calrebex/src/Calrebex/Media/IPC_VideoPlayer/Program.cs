@@ -14,7 +14,7 @@ namespace Calrebex.Media.IPC_VideoPlayer
     public class SoftwareInfo
     {
 
-        public static ElleLin.CalrebexCloudIf._LoginUrlType ConfigLoginType { get; set; } = ElleLin.CalrebexCloudIf._LoginUrlType.Default;
+        public static ElleLin.CalrebexCloudIf._LoginUrlType ConfigLoginType { get; set; } = ElleLin.CalrebexCloudIf._LoginUrlType.Release;
         public static _SftType ConfigSftType { get; } = _SftType.Release;
         public static string SftVersion { get; } = "1.0.0"; //软件版本
 

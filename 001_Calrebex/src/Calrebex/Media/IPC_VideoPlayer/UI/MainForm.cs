@@ -199,15 +199,15 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
             string loginType = "";
             switch (SoftwareInfo.ConfigLoginType)
             {
-                case ElleLin.CalrebexCloudIf._LoginUrlType.PRE:
+                case ElleLin.CalrebexCloudIf._LoginUrlType.Preview:
                     loginType = "--预发！！！";
                     MessageBox.Show("预发环境，仅作调试！！！");
                     break;
-                case ElleLin.CalrebexCloudIf._LoginUrlType.DAY:
+                case ElleLin.CalrebexCloudIf._LoginUrlType.Daily:
                     loginType = "--日常！！！";
                     MessageBox.Show("日常环境，仅作调试！！！");
                     break;
-                case ElleLin.CalrebexCloudIf._LoginUrlType.ON_LINE:
+                case ElleLin.CalrebexCloudIf._LoginUrlType.Release:
                     break;
                 default:
                     break;
@@ -581,7 +581,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
                     if (_isPlay)
                     {
                         this.tmrPlay.Start();
-                        AudioPlayer.Play();
+                        Models2.AudioPlayer.Play();
                         // The hover state chooses between the two icon variants, so the icon stays
                         // consistent with the MouseEnter and MouseLeave handlers.
                         if (_isEnterPlayBtn)
@@ -598,7 +598,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
                     else
                     {
                         this.tmrPlay.Stop();
-                        AudioPlayer.Stop();
+                        Models2.AudioPlayer.Stop();
                         if (_isEnterPlayBtn)
                         {
                             pct_btn_Play.Image = Resources.play2;
