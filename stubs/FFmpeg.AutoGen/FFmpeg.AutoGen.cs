@@ -17,7 +17,7 @@ namespace FFmpeg.AutoGen
 
     public enum AVPixelFormat
     {
-        AV_PIX_FMT_BGR24 = 3,
+        AV_PIX_FMT_BGRA = 28,
     }
 
     // Only passed from AVCodec.id to avcodec_get_name.

@@ -38,7 +38,7 @@ namespace VideoPro
 
         /// <summary>
         /// Decodes a recording held in memory. FFmpeg reads it through an AVIO context with no seek
-        /// callback, so TryGoToSpecifiedLocation can only go back within the bytes still buffered.
+        /// callback, so TryGoToSpecifiedLocation returns false for a raw H.264 recording read this way.
         /// </summary>
         public VideoStreamDecoder(byte[] data) : this(null, CreateIOContext(data))
         {

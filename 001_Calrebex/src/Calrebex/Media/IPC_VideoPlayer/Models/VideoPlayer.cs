@@ -27,7 +27,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
 
     /// <summary>
     /// Decodes frames from a URL, a byte array or a directory of .media segments, converting each
-    /// frame to BGR24 so it can back a GDI+ bitmap.
+    /// frame to BGRA so it can back a GDI+ bitmap.
     /// </summary>
     public class VideoPlayer : IDisposable
     {
@@ -52,9 +52,9 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
             var size = _vsd.FrameSize;
             var format = _vsd.PixelFormat;
             var sizeConverted = size;
-            // BGR24 matches the in-memory byte order of Format24bppRgb, and keeping the source
-            // size means no scaling.
-            var pixelFormatConverted = AVPixelFormat.AV_PIX_FMT_BGR24;
+            // BGRA matches the in-memory byte order of Format32bppArgb, which libgdiplus (GDI+ under
+            // Mono) can wrap, unlike 24-bit memory; keeping the source size means no scaling.
+            var pixelFormatConverted = AVPixelFormat.AV_PIX_FMT_BGRA;
             _vfc = new VideoFrameConverter(size, format, sizeConverted, pixelFormatConverted);
         }
 
@@ -65,7 +65,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
             var size = _vsd.FrameSize;
             var format = _vsd.PixelFormat;
             var sizeConverted = size;
-            var pixelFormatConverted = AVPixelFormat.AV_PIX_FMT_BGR24;
+            var pixelFormatConverted = AVPixelFormat.AV_PIX_FMT_BGRA;
             _vfc = new VideoFrameConverter(size, format, sizeConverted, pixelFormatConverted);
         }
 
@@ -114,7 +114,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
                 var size = _vsd.FrameSize;
                 var format = _vsd.PixelFormat;
                 var sizeConverted = size;
-                var pixelFormatConverted = AVPixelFormat.AV_PIX_FMT_BGR24;
+                var pixelFormatConverted = AVPixelFormat.AV_PIX_FMT_BGRA;
                 _vfc = new VideoFrameConverter(size, format, sizeConverted, pixelFormatConverted);
             }
             catch (Exception)
@@ -140,10 +140,10 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
                     var bitmap = new Bitmap(convertedFrame.width,
                              convertedFrame.height,
                              convertedFrame.linesize[0],
-                             System.Drawing.Imaging.PixelFormat.Format24bppRgb, (IntPtr)convertedFrame.data[0]);
+                             System.Drawing.Imaging.PixelFormat.Format32bppArgb, (IntPtr)convertedFrame.data[0]);
                     return bitmap;
                 }
-                else if (++_fileIndex < _files.Length)
+                else if (++_fileIndex < (_files?.Length ?? 0))
                 {
                     // At the end of a segment, open the next file, start its audio, report
                     // progress, then recurse to return that segment's first frame.

@@ -53,7 +53,8 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models2
         {
             try
             {
-                if (_index >= _mediaFiles.Length)
+                // Items already queued still play once every segment has been extracted.
+                if (_index >= _mediaFiles.Length && _wavFramePool.IsEmpty)
                     return;
                 
                 if (_mediaFiles.Length == 0)
@@ -94,8 +95,8 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models2
 
         public static void Skip(int index)
         {
-            // A request for the segment extracted last is ignored.
-            if (index == _index - 1)
+            // A request for the segment playing now, the last one taken from the queue, is ignored.
+            if (index == _index - _wavFramePool.Count - 1)
             {
                 return;
             }

@@ -581,7 +581,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
                     if (_isPlay)
                     {
                         this.tmrPlay.Start();
-                        Models2.AudioPlayer.Play();
+                        Models2.AudioPlayer.Start();
                         // The hover state chooses between the two icon variants, so the icon stays
                         // consistent with the MouseEnter and MouseLeave handlers.
                         if (_isEnterPlayBtn)
