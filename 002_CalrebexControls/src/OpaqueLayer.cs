@@ -68,9 +68,8 @@ namespace Calrebex.Controls
                 pictrue.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
 
                 // Centred using the picture's size at this point; AutoSize may already have
-                // resized it to the image. Adding Location places the picture off-centre whenever
-                // the overlay is not at 0,0 in its parent.
-                Point point = new Point(Location.X + (Width - pictrue.Width) / 2, Location.Y + (Height - pictrue.Height) / 2);
+                // resized it to the image.
+                Point point = new Point((Width - pictrue.Width) / 2, (Height - pictrue.Height) / 2);
                 pictrue.Location = point;
                 pictrue.Anchor = System.Windows.Forms.AnchorStyles.None;
 

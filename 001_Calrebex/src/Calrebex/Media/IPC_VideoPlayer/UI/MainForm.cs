@@ -466,10 +466,13 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
             {
                 this.FormBorderStyle = FormBorderStyle.Fixed3D;
                 this.WindowState = FormWindowState.Normal;
-                pnlPlayArea.ClientSize = _pnlPlayAreaPrimarySize;
+                // Undocked first: Mono keeps the docked bounds, so the sizes and the place beside
+                // the tree are set after it.
                 pnlPlayArea.Dock = DockStyle.None;
-                pctPlayBox.ClientSize = _pctPlayBoxPrimarySize;
+                pnlPlayArea.ClientSize = _pnlPlayAreaPrimarySize;
+                pnlPlayArea.Left = panel2.Right;
                 pctPlayBox.Dock = DockStyle.None;
+                pctPlayBox.ClientSize = _pctPlayBoxPrimarySize;
 
                 _isFullScreen = false;
             }
