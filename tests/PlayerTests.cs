@@ -11,10 +11,25 @@ using Calrebex.Media.IPC_VideoPlayer;
 using Calrebex.Media.IPC_VideoPlayer.Models;
 using Calrebex.Media.IPC_VideoPlayer.UI;
 using Xunit;
+using Xunit.Abstractions;
 using AudioPlayer2 = Calrebex.Media.IPC_VideoPlayer.Models2.AudioPlayer;
+
+[assembly: TestCollectionOrderer("IPC_VideoPlayer.Tests.ByName", "IPC_VideoPlayer.Tests")]
 
 namespace IPC_VideoPlayer.Tests
 {
+    /// <summary>
+    /// Runs the test classes by name, so the player's run last: without a sound card, Mono's
+    /// SoundPlayer keeps a core busy for each sound that a later one replaced.
+    /// </summary>
+    public class ByName : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            return testCollections.OrderBy(collection => collection.DisplayName);
+        }
+    }
+
     /// <summary>
     /// The player over tests/card, written by make_media.py: three segments of 25 frames of
     /// 160x120, segment k with a tone of 400 + 100 * k Hz.
