@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using ElleLin;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
@@ -22,7 +23,8 @@ namespace IPC_VideoPlayer.Tests
         const string BodyMd5 = "a6bb7bde3251ca2d810d32dadd9e8ae7";
 
         // Serves Body on 127.0.0.1, downloads it through DownloadFile and waits for the last progress text and workComplete.
-        static (object result, string text, string file, string url) Download(string md5)
+        // With queuedPath, Body is held back until that path is queued on the same instance; it is answered 404.
+        static (object result, string text, string file, string url) Download(string md5, string queuedPath = null)
         {
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
@@ -32,20 +34,29 @@ namespace IPC_VideoPlayer.Tests
             {
                 listener.Prefixes.Add(prefix);
                 listener.Start();
-                listener.BeginGetContext(ar =>
+                var queued = new ManualResetEventSlim(queuedPath == null);
+                Task.Run(() =>
                 {
-                    HttpListenerResponse r = listener.EndGetContext(ar).Response;
-                    r.ContentLength64 = Body.Length;
-                    r.OutputStream.Write(Body, 0, Body.Length);
-                    r.Close();
-                }, null);
+                    for (int i = 0; i < (queuedPath == null ? 1 : 2); i++)
+                    {
+                        HttpListenerResponse r = listener.GetContext().Response;
+                        if (i == 0 && queued.Wait(10000))
+                        {
+                            r.ContentLength64 = Body.Length;
+                            r.OutputStream.Write(Body, 0, Body.Length);
+                        }
+                        else r.StatusCode = 404;
+                        r.Close();
+                    }
+                });
                 var texts = new ConcurrentQueue<string>();
                 var last = new ManualResetEventSlim();
                 var done = new ManualResetEventSlim();
                 object result = null;
                 string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bin");
                 string url = prefix + Guid.NewGuid().ToString("N") + "/fw.bin";
-                var rsp = new CalrebexCloudIf().DownloadFile(new DownloadFileReqParas
+                var cloud = new CalrebexCloudIf();
+                var rsp = cloud.DownloadFile(new DownloadFileReqParas
                 {
                     url = url, md5 = md5, DestinationFile = file, fileSize = Body.Length,
                     processChanged = (s, e) =>
@@ -57,6 +68,9 @@ namespace IPC_VideoPlayer.Tests
                     workComplete = (s, e) => { result = e.Result; done.Set(); }
                 });
                 Assert.True(rsp.success);
+                if (queuedPath != null)
+                    cloud.DownloadFile(new DownloadFileReqParas { url = prefix + queuedPath, md5 = "NONE", DestinationFile = file + ".2" });
+                queued.Set();
                 Assert.True(done.Wait(10000) && last.Wait(10000));
                 Assert.Contains(texts, t => t.StartsWith("文件正在下载") && t.EndsWith("%..."));
                 return (result, texts.ToArray()[texts.Count - 1], file, url);
@@ -110,6 +124,15 @@ namespace IPC_VideoPlayer.Tests
 
             Assert.Equal(true, result);
             Assert.True(File.Exists(file));
+        }
+
+        [Fact]
+        public void DownloadFileThatFailsQueuedBehindAGoodOneCompletesFalse()
+        {
+            var (result, text, _, _) = Download(BodyMd5, "missing/fw.bin");
+
+            Assert.Equal("文件下载成功！", text);
+            Assert.Equal(false, result);
         }
 
         [Fact]

@@ -2204,7 +2204,7 @@ namespace ElleLin
                 }
                 catch (Exception E)
                 {
-                    e.Result = false;
+                    ret = false;
                     CalrebexLoger.WriteLine("download file err:" + E.Message);
                     DownloadTasks.Clear();
                     break;
