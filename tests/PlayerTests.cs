@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -132,7 +133,30 @@ namespace IPC_VideoPlayer.Tests
             int frames = 0;
             while (player.GetNextFrame() != null) frames++;
             Assert.Equal(25, frames);
+
+            // The bar's far end is the last segment; a folder with no segments has nothing to seek.
+            player.Skip(100);
+            for (frames = 0; player.GetNextFrame() != null; frames++) ;
+            Assert.Equal(25, frames);
             player.Close();
+            new VideoPlayer(new DirectoryInfo(ModulesTests.NewFolder())).Skip(50);
+        }
+
+        [Fact]
+        public void ClearDeletesTheSegmentsTempFilesAndWantsNoTempFolder()
+        {
+            var settings = (ApplicationSettingsBase)typeof(VideoPlayer).Assembly.GetType("Calrebex.Media.IPC_VideoPlayer.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings["UserDataPath"] = ModulesTests.NewFolder();
+            string temp = Path.Combine((string)settings["UserDataPath"], "Temp", new DirectoryInfo(_segments).FullName.TrimStart('/'));
+            var player = new VideoPlayer(new DirectoryInfo(_segments));
+
+            player.Clear();
+            Directory.CreateDirectory(temp);
+            File.WriteAllText(Path.Combine(temp, "1.pcm"), "");
+            player.Clear();
+            player.Close();
+
+            Assert.Empty(Directory.GetFiles(temp));
         }
 
         [Fact]
@@ -191,6 +215,24 @@ namespace IPC_VideoPlayer.Tests
                 Assert.True(form.IsPlay);
                 Assert.Equal("00:10:01-00:20:01", ((Label)Field(form, "lblVideoInfo")).Text);
                 Assert.Equal(400, PlayingTone());
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void EscapeLeavesFullScreenAndDoesNothingOtherwise()
+        {
+            using (var form = new MainForm())
+            {
+                form.Show();
+                MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                keyDown.Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
+                Assert.Equal(FormBorderStyle.Fixed3D, form.FormBorderStyle);
+
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Field(form, "pctFullScreen_Exit"), new object[] { EventArgs.Empty });
+                Assert.Equal(FormBorderStyle.None, form.FormBorderStyle);
+                keyDown.Invoke(form, new object[] { new KeyEventArgs(Keys.Escape) });
+                Assert.Equal(FormBorderStyle.Fixed3D, form.FormBorderStyle);
                 form.Close();
             }
         }

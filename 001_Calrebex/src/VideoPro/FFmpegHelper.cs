@@ -26,7 +26,7 @@ namespace VideoPro
         // 检查ffmpeg的返回码是否异常                
         public static int ThrowExceptionIfError(this int error)
         {
-            if (error == -1094995529) throw new ApplicationException(av_strerror(error));
+            if (error < 0) throw new ApplicationException(av_strerror(error));
             return error;
         }
 

@@ -50,15 +50,15 @@ namespace VideoPro
             // With pb set, avformat_open_input reads through it instead of opening the url.
             pFormatContext->pb = pIOContext;
             _pIOContext = pIOContext;
-            ThrowIfNegative(ffmpeg.avformat_open_input(&pFormatContext, url, null, null));
+            ffmpeg.avformat_open_input(&pFormatContext, url, null, null).ThrowExceptionIfError();
             _pFormatContext = pFormatContext;
-            ThrowIfNegative(ffmpeg.avformat_find_stream_info(_pFormatContext, null));
+            ffmpeg.avformat_find_stream_info(_pFormatContext, null).ThrowExceptionIfError();
 
             AVCodec* codec = null;
-            _streamIndex = ThrowIfNegative(ffmpeg.av_find_best_stream(_pFormatContext, AVMediaType.AVMEDIA_TYPE_VIDEO, -1, -1, &codec, 0));
+            _streamIndex = ffmpeg.av_find_best_stream(_pFormatContext, AVMediaType.AVMEDIA_TYPE_VIDEO, -1, -1, &codec, 0).ThrowExceptionIfError();
             _pCodecContext = ffmpeg.avcodec_alloc_context3(codec);
-            ThrowIfNegative(ffmpeg.avcodec_parameters_to_context(_pCodecContext, _pFormatContext->streams[_streamIndex]->codecpar));
-            ThrowIfNegative(ffmpeg.avcodec_open2(_pCodecContext, codec, null));
+            ffmpeg.avcodec_parameters_to_context(_pCodecContext, _pFormatContext->streams[_streamIndex]->codecpar).ThrowExceptionIfError();
+            ffmpeg.avcodec_open2(_pCodecContext, codec, null).ThrowExceptionIfError();
 
             CodecName = ffmpeg.avcodec_get_name(codec->id);
             FrameSize = new Size(_pCodecContext->width, _pCodecContext->height);
@@ -95,14 +95,6 @@ namespace VideoPro
             bufferData->ptr += bufSize;
             bufferData->size -= (ulong)bufSize;
             return bufSize;
-        }
-
-        // FFmpegHelper.ThrowExceptionIfError lets through every code but AVERROR_INVALIDDATA, and
-        // going on after a failed open or with no video stream would dereference null pointers.
-        private static int ThrowIfNegative(int error)
-        {
-            if (error < 0) throw new ApplicationException(FFmpegHelper.av_strerror(error));
-            return error;
         }
 
         /// <summary>
@@ -175,8 +167,11 @@ namespace VideoPro
                         error = ffmpeg.av_read_frame(_pFormatContext, _pPacket);
                         if (error == ffmpeg.AVERROR_EOF)
                         {
+                            // A null packet drains the frames the decoder still holds, one a call.
+                            ffmpeg.avcodec_send_packet(_pCodecContext, null);
+                            error = ffmpeg.avcodec_receive_frame(_pCodecContext, _pFrame);
                             frame = *_pFrame;
-                            return false;
+                            return error == 0;
                         }
 
                         FFmpegHelper.ThrowExceptionIfError(error);

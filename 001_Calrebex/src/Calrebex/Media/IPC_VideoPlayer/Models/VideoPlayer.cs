@@ -101,7 +101,10 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
                     catch (Exception)
                     {
                         // Exceptions from opening the first segment or starting its audio end
-                        // construction without rethrowing, leaving _vfc null.
+                        // construction without rethrowing; the decoder is dropped too, so
+                        // GetNextFrame returns null as for an empty directory.
+                        _vsd?.Dispose();
+                        _vsd = null;
                         return;
                     }
                 }
@@ -219,6 +222,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
             }
             catch (Exception)
             {
+                throw;
             }
             // Each queue entry is {segment file, extracted .pcm file}; element 0 feeds the decoder
             // and element 1 the audio thread.
@@ -229,7 +233,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
 
         /// <summary>
         /// Percent maps to a segment by integer division: 4 segments at 60% gives 240 / 100 = index
-        /// 2. Values 0 to 99 stay inside _files.
+        /// 2. 100 goes to the last segment; with no segments there is nothing to skip to.
         /// </summary>
         public void Skip(int percent)
         {
@@ -237,8 +241,9 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
             {
                 _tempGenerateThread.Abort();
             }
-            int skipIndex = percent * _files.Length / 100;
-            _fileIndex = skipIndex;  // _filesArray.length maybe 0
+            if (_files.Length == 0) return;
+            int skipIndex = Math.Min(percent * _files.Length / 100, _files.Length - 1);
+            _fileIndex = skipIndex;
             _vsd.Dispose();
             // Prefetched temp files belong to the old position.
             _tempFileQueue.Clear();
@@ -258,11 +263,15 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
             Models2.AudioPlayer.Close();
         }
 
+        /// <summary>
+        /// Deletes the .pcm files GenerateTempFile wrote for this directory, if there are any.
+        /// </summary>
         public void Clear()
         {
-            DirectoryInfo dirInfo = new DirectoryInfo(@"E:\DCIM\2018\11\18\1542471001_0600");
+            DirectoryInfo dirInfo = new DirectoryInfo(Path.Combine(Calrebex.Media.IPC_VideoPlayer.Properties.Settings.Default.UserDataPath, @"Temp", _files[0].DirectoryName.Substring(Path.GetPathRoot(_files[0].DirectoryName).Length)));
+            if (!dirInfo.Exists) return;
 
-            foreach (FileInfo fileItem in dirInfo.GetFiles("temp*"))
+            foreach (FileInfo fileItem in dirInfo.GetFiles("*.pcm"))
             {
                 fileItem.Delete();
             }
@@ -275,9 +284,9 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
         {
             int index = (int)fileIndex;
 
-            // Mirrors the segment's folder under UserDataPath\Temp without the drive: X:\a\b
+            // Mirrors the segment's folder under UserDataPath\Temp without its root: X:\a\b
             // becomes a\b.
-            DirectoryInfo dirInfo = new DirectoryInfo(Path.Combine(Calrebex.Media.IPC_VideoPlayer.Properties.Settings.Default.UserDataPath, @"Temp", _files[index].DirectoryName.Split(':')[1].TrimStart('\\')));
+            DirectoryInfo dirInfo = new DirectoryInfo(Path.Combine(Calrebex.Media.IPC_VideoPlayer.Properties.Settings.Default.UserDataPath, @"Temp", _files[index].DirectoryName.Substring(Path.GetPathRoot(_files[index].DirectoryName).Length)));
             if (!dirInfo.Exists)
             {
                 dirInfo.Create();

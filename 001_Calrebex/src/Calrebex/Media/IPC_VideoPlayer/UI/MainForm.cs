@@ -145,7 +145,8 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
                             }
                             catch (Exception)
                             {
-                                throw;
+                                // A folder not named <start>_<duration> is no segment.
+                                continue;
                             }
                         }
 
@@ -333,6 +334,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
             try
             {
                 if (_player == null) return;
+                _currentImage?.Dispose();
                 _currentImage = _player.GetNextFrame();
                 if (_currentImage == null)//播放完毕
                 {
@@ -340,9 +342,11 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
                 }
                 else
                 {
-                    Graphics g = pctPlayBox.CreateGraphics();
-                    g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
-                    g.DrawImage(_currentImage, 0, 0, pctPlayBox.Size.Width, pctPlayBox.Size.Height);
+                    using (Graphics g = pctPlayBox.CreateGraphics())
+                    {
+                        g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighSpeed;
+                        g.DrawImage(_currentImage, 0, 0, pctPlayBox.Size.Width, pctPlayBox.Size.Height);
+                    }
                     // This adds a fixed 80 ms for each drawn frame, whatever the timer interval
                     // is.
                     _currentVideo_playedMilliseconds += 80;//实时更新已播放时长
@@ -502,8 +506,8 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
         private void MainForm_KeyDown(object sender, KeyEventArgs e)
         {
             // KeyPreview is set on the form, so Escape reaches this handler even when a child
-            // control has focus.
-            if (e.KeyData == Keys.Escape)
+            // control has focus; it only leaves full screen.
+            if (e.KeyData == Keys.Escape && _isFullScreen)
             {
                 ExitFullScreen();
             }
