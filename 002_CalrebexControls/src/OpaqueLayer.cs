@@ -54,10 +54,12 @@ namespace Calrebex.Controls
         public Bitmap Image
         {
             get { return _image; }
-            // Each assignment adds another PictureBox; earlier ones stay in Controls.
+            // Each assignment replaces the PictureBox of the one before; null leaves none.
             set 
             { 
                 _image = value;
+                foreach (Control old in Controls.Find("pictureBox_Loading", false)) old.Dispose();
+                if (value == null) return;
 
                 //动态添加一个pictrueBox
                 var pictrue = new PictureBox();
@@ -114,6 +116,7 @@ namespace Calrebex.Controls
             w = this.Size.Width; h = this.Size.Height;
             e.Graphics.DrawRectangle(drawPen, 0, 0, w, h);
             e.Graphics.FillRectangle(drawBrush, 0, 0, w, h);
+            drawPen.Dispose(); drawBrush.Dispose();
         }
 
         protected override CreateParams CreateParams
