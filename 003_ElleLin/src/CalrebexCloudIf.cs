@@ -700,12 +700,12 @@ namespace ElleLin
 
             try
             {
-                HttpWebResponse response =    CreatePostHttpResponse(requestUrl, parameters, 3000, null, requestEncoding, null);
+                using HttpWebResponse response =    CreatePostHttpResponse(requestUrl, parameters, 3000, null, requestEncoding, null);
 
                 Stream stream = response.GetResponseStream(); //获取响应的字符串流
-                StreamReader sr = new StreamReader(stream); //创建一个stream读取流
+                using StreamReader sr = new StreamReader(stream); //创建一个stream读取流
                 string Rspstr = sr.ReadToEnd(); //从头读到尾，放到字符串html
-                if (!String.IsNullOrEmpty(Rspstr))
+                if (!String.IsNullOrWhiteSpace(Rspstr))
                 {
                     CalrebexLoger.WriteLine("reponse=" + Rspstr);
                     return Rspstr;
@@ -1111,7 +1111,7 @@ namespace ElleLin
             }
             catch (Exception e)
             {
-                _ret.status = e.Message;
+                _ret.errorMsg = e.Message;
                 _ret.success = false;
                 return _ret;
             }
@@ -2134,12 +2134,12 @@ namespace ElleLin
 
                     hr.Proxy = null;
 
-                    HttpWebResponse res = hr.GetResponse() as HttpWebResponse;
-                    Stream s = res.GetResponseStream();
+                    using HttpWebResponse res = hr.GetResponse() as HttpWebResponse;
+                    using Stream s = res.GetResponseStream();
                     long totalBytes = res.ContentLength;
                     long currentBytes = 0;
 
-                    Stream stream = new FileStream(filename, FileMode.Create);
+                    using Stream stream = new FileStream(filename, FileMode.Create);
                     byte[] buffer = new byte[1024];
 
                     int byteRead = s.Read(buffer, 0, buffer.Length);
