@@ -234,6 +234,21 @@ namespace IPC_VideoPlayer.Tests
         }
 
         [Fact]
+        public void CommonModuleTranslatesTheFirstFormToTheApplicationLanguageBeforeAnySwitch()
+        {
+            string dir = NewFolder();
+            File.WriteAllText(Path.Combine(dir, "zh.json"), "{\"btnOk\":\"确定\"}");
+            File.WriteAllText(Path.Combine(dir, "en.json"), "{\"btnOk\":\"OK\"}");
+            using (var form = new Form())
+            {
+                var button = new Button { Name = "btnOk", Text = "确定" };
+                form.Controls.Add(button);
+                new CommonMultiLanguage(dir, "zh", "en").SetAllControlsText(form);
+                Assert.Equal("OK", button.Text);
+            }
+        }
+
+        [Fact]
         public void ExportDefaultLanguageFileMergesIntoAnExistingFile()
         {
             string dir = NewFolder();
@@ -252,11 +267,9 @@ namespace IPC_VideoPlayer.Tests
         [Fact]
         public void LanguagePackExportedToASheetAndImportedAgainGivesTheSameFiles()
         {
-            // The import writes Language/<language>.json under the working folder, so the module
-            // keeps its files there.
-            if (Directory.Exists("Language")) Directory.Delete("Language", true);
-            var module = new CommonMultiLanguage("Language", "zh", "en");
-            var files = new Dictionary<string, string> { ["Language/zh.json"] = "{\"btnOk\":\"确定\",\"lblName\":\"\"}", ["Language/en.json"] = "{\"btnOk\":\"OK\",\"lblName\":\"Name\"}" };
+            string dir = NewFolder();
+            var module = new CommonMultiLanguage(dir, "zh", "en");
+            var files = new Dictionary<string, string> { [Path.Combine(dir, "zh.json")] = "{\"btnOk\":\"确定\",\"lblName\":\"\"}", [Path.Combine(dir, "en.json")] = "{\"btnOk\":\"OK\",\"lblName\":\"Name\"}" };
             foreach (var file in files) File.WriteAllText(file.Key, file.Value);
             module.SwitchLanguage("en");
             string pack = Path.Combine(NewFolder(), "pack.xlsx");
@@ -272,7 +285,40 @@ namespace IPC_VideoPlayer.Tests
             module.ImportLanguageFile(null, (s, e) => done = true);
             PumpUntil(() => done);
             Assert.Equal(files.Values, files.Keys.Select(File.ReadAllText));
-            Directory.Delete("Language", true);
+        }
+
+        [Fact]
+        public void ExportPairsEachKeyWithItsOwnTextInEveryFile()
+        {
+            string dir = NewFolder();
+            File.WriteAllText(Path.Combine(dir, "en.json"), "{\"btnOk\":\"OK\",\"lblName\":\"Name\"}");
+            File.WriteAllText(Path.Combine(dir, "zh.json"), "{\"lblName\":\"名字\",\"lblOnly\":\"只\",\"btnOk\":\"确定\"}");
+            var module = new CommonMultiLanguage(dir, "zh", "en");
+            module.SwitchLanguage("en");
+            string pack = Path.Combine(NewFolder(), "pack.xlsx");
+
+            bool done = false;
+            Answer(Reply(DialogResult.Yes), ChooseFile(pack));
+            module.ExportLanguageFile(null, (s, e) => done = true);
+            PumpUntil(() => done);
+            object m = Type.Missing;
+            var sheet = (Excel.Worksheet)new Excel.Application().Workbooks.Open(pack, m, true, m, m, m, m, m, m, m, m, m, m, m, m).Sheets[1];
+            string zh = sheet.get_Range("B1", "B1").Value2 == "zh" ? "B" : "C";
+            Assert.Equal(new[] { "btnOk 确定", "lblName 名字", "lblOnly 只" },
+                Enumerable.Range(2, 3).Select(row => (string)(sheet.get_Range("A" + row, "A" + row).Value2 + " " + sheet.get_Range(zh + row, zh + row).Value2)));
+        }
+
+        [Fact]
+        public void ExportWhoseWorkFailsHandsTheErrorToTheCaller()
+        {
+            string dir = NewFolder();
+            var module = new CommonMultiLanguage(dir, "zh", "en");
+            Directory.Delete(dir);
+            Exception error = null;
+            Answer(Reply(DialogResult.Yes));
+            module.ExportLanguageFile(null, (s, e) => error = e.Error);
+            PumpUntil(() => error != null);
+            Assert.IsType<DirectoryNotFoundException>(error);
         }
 
         [Fact]

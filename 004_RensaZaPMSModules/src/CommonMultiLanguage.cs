@@ -705,11 +705,11 @@ namespace RensaZa.PMS.Modules
             string Value = "";
             try
             {
-                // With no language chosen yet, texts come from the file named after the control
-                // language passed to the constructor.
+                // With no language chosen yet, texts come from the file named after the application
+                // language passed to the constructor, the one the first form is translated to.
                 if (_languageFilePath == "")
                 {
-                    _languageFilePath = Path.Combine(_languageDirectoryPath, $"{_currentLanguage}.json");
+                    _languageFilePath = Path.Combine(_languageDirectoryPath, $"{_switchLanguage}.json");
                 }
                 if (_languageFileStr == "")
                 {
@@ -743,7 +743,7 @@ namespace RensaZa.PMS.Modules
                     _languageFileStr = ReadFile(_languageFilePath);
                 }
                 // JObject.Parse throws on an empty or invalid file, so false is returned and the
-                // export gets only the "key" header.
+                // export takes its keys from the folder's files alone.
                 JObject jObject = JObject.Parse(_languageFileStr);
                 foreach (JToken item in jObject.Children())
                 {
@@ -764,9 +764,10 @@ namespace RensaZa.PMS.Modules
         /// 获取某份语言文件的所有值
         /// </summary>
         /// <param name="lanFileName"></param>
+        /// <param name="keys"></param>
         /// <param name="resList"></param>
         /// <returns></returns>
-        private bool GetValues(string lanFileName, ref List<string> resList)
+        private bool GetValues(string lanFileName, List<string> keys, ref List<string> resList)
         {
             try
             {
@@ -775,13 +776,11 @@ namespace RensaZa.PMS.Modules
                 // A file that does not parse returns false and its column gets only the language
                 // name.
                 JObject jObject = JObject.Parse(fileStr);
-                foreach (JToken item in jObject.Children())
+                // One value for each key, in the keys' order; a key the file lacks gets null, an
+                // empty cell.
+                foreach (string key in keys)
                 {
-                    var result = item as JProperty;
-                    if (result != null)
-                    {
-                        resList.Add(result.Value.ToString());
-                    }
+                    resList.Add(jObject[key]?.ToString());
                 }
             }
             catch
@@ -831,6 +830,7 @@ namespace RensaZa.PMS.Modules
             }
         }
         BackgroundWorker exportWorker;//用来批量导出的后台线程
+        Excel.Application exportExcel;//the Excel an export started, quit by the completed handler if the export fails
         BackgroundWorker importWorker;//用来批量导入的后台线程
         /// <summary>
         /// 判断文件路径是否位于指定目录内
@@ -855,7 +855,8 @@ namespace RensaZa.PMS.Modules
         private void ExportWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             exportWorker.ReportProgress(5);
-            Excel.Application myExcel = new Excel.Application();
+            exportExcel = null;
+            Excel.Application myExcel = exportExcel = new Excel.Application();
             exportWorker.ReportProgress(10);
             Excel.Workbook myWorkbook;
             myWorkbook = myExcel.Workbooks.Add(System.Type.Missing);
@@ -870,9 +871,19 @@ namespace RensaZa.PMS.Modules
             range.Value2 = "key";
             range.RowHeight = 20;
             List<string> keys = new List<string>();
-            // Keys are taken from the currently loaded language file only; a key that exists only
-            // in other files gets no row in column A.
+            // Keys are taken from the currently loaded language file, then those that only other
+            // files hold, so every file's texts get a row in column A.
             GetKeys(ref keys);
+            foreach (var file in new DirectoryInfo(_languageDirectoryPath).GetFiles("*.json"))
+            {
+                try
+                {
+                    keys = keys.Union(JObject.Parse(ReadFile(file.FullName)).Properties().Select(p => p.Name)).ToList();
+                }
+                catch
+                {
+                }
+            }
             foreach (var key in keys)
             {
                 string str1 = c.ToString();
@@ -903,10 +914,9 @@ namespace RensaZa.PMS.Modules
                     range.Value2 = file.Name.Replace(".json", "");
                     range.ColumnWidth = 30;
                     List<string> values = new List<string>();
-                    // Values are written in the order they appear in each file, and keys only in
-                    // the order of the current file, so rows only match when every file lists the
-                    // same keys in the same order.
-                    GetValues(file.Name, ref values);
+                    // Values are matched to the keys of column A, so each row holds that key's
+                    // text from every file.
+                    GetValues(file.Name, keys, ref values);
                     foreach (var value in values)
                     {
                         str1 = c.ToString();
@@ -935,8 +945,13 @@ namespace RensaZa.PMS.Modules
         /// <param name="e"></param>
         private void ImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // e.Result is only set if DoWork finished; if DoWork threw, reading it raises the
-            // stored exception instead.
+            // e.Result is only set if DoWork finished; if DoWork threw, reading it would raise the
+            // stored exception, so the Excel it started is quit and the caller gets the error.
+            if (e.Error != null)
+            {
+                exportExcel?.Quit();
+                return;
+            }
             Object[] objArray = (Object[])e.Result;
             if (!(objArray[0] is Excel.Application myExcel)) return;
             if (!(objArray[1] is Excel.Workbook myWorkbook)) return;
@@ -953,8 +968,9 @@ namespace RensaZa.PMS.Modules
                 {
                     myWorkbook.SaveAs(saveFilename, Miss, Miss, Miss, Miss, Miss, Excel.XlSaveAsAccessMode.xlExclusive, Miss, Miss, Miss, Miss, Miss);
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message);
                 }
                 myWorkbook.Close(Miss, Miss, Miss);
             }
@@ -1049,9 +1065,10 @@ namespace RensaZa.PMS.Modules
                 //不足两列退出(key占一列）
                 if (colLength < 1)
                 {
-                    // No language columns were found; this path returns without closing the
-                    // workbook or quitting Excel.
+                    // No language columns were found; Excel is closed here and nothing is written.
                     importWorker.CancelAsync();
+                    myWorkbook.Close(false, System.Type.Missing, System.Type.Missing);
+                    myExcel.Quit();
                 }
                 else
                 {
@@ -1096,8 +1113,8 @@ namespace RensaZa.PMS.Modules
                         jw.Flush();
                         string outStr = sw.GetStringBuilder().ToString();
                         //写到文件去
-                        string languageFilePath = $"Language/{language}.json";
-                        if (IsPathInDirectory("Language", languageFilePath))
+                        string languageFilePath = Path.Combine(_languageDirectoryPath, $"{language}.json");
+                        if (IsPathInDirectory(_languageDirectoryPath, languageFilePath))
                         {
                             // File.Create truncates an existing file, so every language in the
                             // sheet fully replaces its file, keys absent from the sheet included.
