@@ -666,41 +666,37 @@ namespace ElleLin
             }
 
 
-            string data = Data;
-            string a = active;
-            string str23 = Encrypt(data, AppKey);
-            string str24 = MD5Encrypt(str23);
+            string encryptedData = Encrypt(Data, AppKey);
+            string encryptedDataMd5 = MD5Encrypt(encryptedData);
 
-            string str25 = str24.Substring(8, 16);
-            string str26 = str25.Substring(0, 8);
-            str26 = str26 + str24.Substring(0, 8);
-            str26 = str26 + str24.Substring(24, 8);
-            str26 = str26 + str25.Substring(8, 8);
+            string md5Middle = encryptedDataMd5.Substring(8, 16);
+            string shuffledMd5 = md5Middle.Substring(0, 8);
+            shuffledMd5 = shuffledMd5 + encryptedDataMd5.Substring(0, 8);
+            shuffledMd5 = shuffledMd5 + encryptedDataMd5.Substring(24, 8);
+            shuffledMd5 = shuffledMd5 + md5Middle.Substring(8, 8);
 
-            string str27 = GetUTC();
-            string str21 = "";
+            string timestamp = GetUTC();
+            string sign = "";
             if(sessionId=="")
-                str21 = MD5Encrypt(AppKey + "a=" + a + "||clientId=50||v=" + version + str27 + str26);
+                sign = MD5Encrypt(AppKey + "a=" + active + "||clientId=50||v=" + version + timestamp + shuffledMd5);
             else
-                str21 = MD5Encrypt(AppKey + "a=" + a + "||clientId=50||sid=" + sessionId + "||v=" + version + str27 + str26);
+                sign = MD5Encrypt(AppKey + "a=" + active + "||clientId=50||sid=" + sessionId + "||v=" + version + timestamp + shuffledMd5);
 
             //拼接请求url
-            string requestUrl = url;
-
             Encoding requestEncoding = Encoding.GetEncoding("gb2312");
             IDictionary<string, string> parameters = new Dictionary<string, string>();
-            parameters.Add("a", a);
-            parameters.Add("t", str27);
+            parameters.Add("a", active);
+            parameters.Add("t", timestamp);
             parameters.Add("v", version);
-            parameters.Add("data", str23);
-            parameters.Add("sign", str21);
+            parameters.Add("data", encryptedData);
+            parameters.Add("sign", sign);
             parameters.Add("clientid", "50");
             parameters.Add("sftversion", sftVersion);
             parameters.Add("sid", sessionId);
 
             try
             {
-                using HttpWebResponse response =    CreatePostHttpResponse(requestUrl, parameters, 3000, null, requestEncoding, null);
+                using HttpWebResponse response =    CreatePostHttpResponse(url, parameters, 3000, null, requestEncoding, null);
 
                 Stream stream = response.GetResponseStream(); //获取响应的字符串流
                 using StreamReader sr = new StreamReader(stream); //创建一个stream读取流
@@ -1991,18 +1987,18 @@ namespace ElleLin
         {
             sessionId = "";
             UserLoginRspParas ret = new UserLoginRspParas();
-            GetLoginTokenReq rsp2 = new GetLoginTokenReq();
-            rsp2.username = ReqParas.username;
-             GetLoginTokenRsp ret2 = GetLoginToken(rsp2);
-             if (ret2.success)
+            GetLoginTokenReq tokenReq = new GetLoginTokenReq();
+            tokenReq.username = ReqParas.username;
+             GetLoginTokenRsp tokenRsp = GetLoginToken(tokenReq);
+             if (tokenRsp.success)
              {
-                 ReqParas.token = ret2.result.token;
-                 ReqParas.password = EncryptPassword( ReqParas.password, ret2.result.publicKey);
+                 ReqParas.token = tokenRsp.result.token;
+                 ReqParas.password = EncryptPassword( ReqParas.password, tokenRsp.result.publicKey);
 
              }
              else
              {
-                 ret.errorMsg = ret2.errorMsg;
+                 ret.errorMsg = tokenRsp.errorMsg;
                  ret.success = false;
                  return ret;
              }

@@ -820,7 +820,7 @@ namespace RensaZa.PMS.Modules
                         // The save-and-quit handler is added before the caller's handler, so the
                         // workbook is saved or closed before the caller is told the export
                         // finished.
-                        exportWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ImportWorker_RunWorkerCompleted);
+                        exportWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(ExportWorker_RunWorkerCompleted);
                         exportWorker.RunWorkerCompleted += completedHandler;
                         exportWorker.RunWorkerAsync();
                     }
@@ -943,7 +943,7 @@ namespace RensaZa.PMS.Modules
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ImportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void ExportWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // e.Result is only set if DoWork finished; if DoWork threw, reading it would raise the
             // stored exception, so the Excel it started is quit and the caller gets the error.

@@ -9,7 +9,7 @@ namespace Calrebex.Media.IPC_VideoPlayer
         public uint file_len;
         public byte[] wave;
         public byte[] fmt;
-        public uint NI1;
+        public uint fmt_len;
         public ushort format_type;
         public ushort Channels;
         public uint frequency;

@@ -76,29 +76,29 @@ namespace Calrebex.Media.IPC_VideoPlayer
             }
             catch (Exception e)
             {
-                string str = "出现应用程序未处理的异常：\r\n";
+                string title = "出现应用程序未处理的异常：\r\n";
                 string format = "异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n";
-                string str2 = str + string.Format(format, e.GetType().Name, e.Message, e.StackTrace);
-                _logWriter.WriteLine(str2, LogLevel.Error);
+                string message = title + string.Format(format, e.GetType().Name, e.Message, e.StackTrace);
+                _logWriter.WriteLine(message, LogLevel.Error);
                 Environment.Exit(0);
             }
         }
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
-            string str2;
-            string str = "出现应用程序未处理的异常：\r\n";
+            string message;
+            string title = "出现应用程序未处理的异常：\r\n";
             Exception exception = e.Exception;
             if (exception != null)
             {
                 string format = "异常类型：{0}\r\n异常消息：{1}\r\n异常信息：{2}\r\n";
-                str2 = str + string.Format(format, exception.GetType().Name, exception.Message, exception.StackTrace);
+                message = title + string.Format(format, exception.GetType().Name, exception.Message, exception.StackTrace);
             }
             else
             {
-                str2 = string.Format("应用程序线程错误:{0}", e);
+                message = string.Format("应用程序线程错误:{0}", e);
             }
-            _logWriter.WriteLine(str2, LogLevel.Error);
+            _logWriter.WriteLine(message, LogLevel.Error);
             Environment.Exit(0);
         }
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
@@ -106,10 +106,9 @@ namespace Calrebex.Media.IPC_VideoPlayer
             // ExceptionObject need not be an Exception, so the cast may give null and the raw
             // event args are logged instead.
             Exception exception = e.ExceptionObject as Exception;
-            string str = "出现应用程序未处理的异常：\r\n";
-            string str2;
-            str2 = (exception != null) ? string.Format(str + "Application UnhandledException:{0};\n\r堆栈信息:{1}", exception.Message, exception.StackTrace) : string.Format("Application UnhandledError:{0}", e);
-            _logWriter.WriteLine(str2, LogLevel.Error);
+            string title = "出现应用程序未处理的异常：\r\n";
+            string message = (exception != null) ? string.Format(title + "Application UnhandledException:{0};\n\r堆栈信息:{1}", exception.Message, exception.StackTrace) : string.Format("Application UnhandledError:{0}", e);
+            _logWriter.WriteLine(message, LogLevel.Error);
             Environment.Exit(0);
         }
     }

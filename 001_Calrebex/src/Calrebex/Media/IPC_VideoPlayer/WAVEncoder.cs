@@ -17,7 +17,7 @@ namespace Calrebex.Media.IPC_VideoPlayer
                 file_len = (uint)(36 + pcm.Length),
                 wave = Encoding.ASCII.GetBytes("WAVE"),
                 fmt = Encoding.ASCII.GetBytes("fmt "),
-                NI1 = 16,
+                fmt_len = 16,
                 format_type = 1,
                 Channels = 1,
                 frequency = 8000,
@@ -34,7 +34,7 @@ namespace Calrebex.Media.IPC_VideoPlayer
                 writer.Write(header.file_len);
                 writer.Write(header.wave);
                 writer.Write(header.fmt);
-                writer.Write(header.NI1);
+                writer.Write(header.fmt_len);
                 writer.Write(header.format_type);
                 writer.Write(header.Channels);
                 writer.Write(header.frequency);
