@@ -78,8 +78,7 @@ namespace Calrebex.Controls
             string text = LanguageLib.GetMappingValue(MultiLanguageModule2.CurrentLanguage, textKey);
             string caption = LanguageLib.GetMappingValue(MultiLanguageModule2.CurrentLanguage, "msg_caption_default");
             string confirm = LanguageLib.GetMappingValue(MultiLanguageModule2.CurrentLanguage, "msg_button_confirm");
-            CustomMessageBox _customMessageBox = new CustomMessageBox();
-            return _customMessageBox.Show(text, caption, confirm);
+            return new CustomMessageBox().Show(text, caption, confirm);
         }
 
         /// <summary>
@@ -98,8 +97,7 @@ namespace Calrebex.Controls
             caption = String.IsNullOrEmpty(caption) ? captionKey : caption;
             confirm = String.IsNullOrEmpty(confirm) ? "确定" : confirm;
 
-            CustomMessageBox _customMessageBox = new CustomMessageBox();
-            return _customMessageBox.Show(text, caption, confirm);
+            return new CustomMessageBox().Show(text, caption, confirm);
         }
 
         /// <summary>

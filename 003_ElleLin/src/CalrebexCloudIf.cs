@@ -772,7 +772,6 @@ namespace ElleLin
         #region GetUTC
         private static string GetUTC()
         {
-            TimeZone Z = TimeZone.CurrentTimeZone;
             DateTime dt = System.DateTime.Now.ToUniversalTime();
             DateTime TimeStampBegin = new DateTime(1970, 1, 1, 0, 0, 0);
             return ((int)(dt.Subtract(TimeStampBegin).TotalSeconds)).ToString();
@@ -1975,11 +1974,9 @@ namespace ElleLin
            string str = RSAPublicKeyJava2DotNet(publickKey);
             System.Security.Cryptography.RSACryptoServiceProvider rsa=new System.Security.Cryptography.RSACryptoServiceProvider();
             rsa.FromXmlString(str);
-            byte[] cipherbytes;
            byte[] chars = Encoding.Default.GetBytes(pwd);
-            cipherbytes = rsa.Encrypt(chars, false);
-            string strEncryPwd = Convert.ToBase64String(cipherbytes);
-            return strEncryPwd;
+            byte[] cipherbytes = rsa.Encrypt(chars, false);
+            return Convert.ToBase64String(cipherbytes);
        }
 
 
@@ -2149,7 +2146,7 @@ namespace ElleLin
                         byteRead = s.Read(buffer, 0, buffer.Length);
                         currentBytes += byteRead;
 
-                        int process = (int)((currentBytes * (long)100) / totalBytes);
+                        int process = (int)((currentBytes * 100) / totalBytes);
                         if (process > 95)
                             process = 95;
 

@@ -133,7 +133,7 @@ namespace RensaZa.PMS.Modules
             if (_currentLanguage == _switchLanguage) return;
             //获取被修改的控件所在程序集文件目录
             _currentControlAssemblyDir = Path.GetDirectoryName(parent.GetType().Assembly.Location);
-            if ((parent as Control) is Control control)
+            if (parent is Control control)
             {
                 if (control.HasChildren)
                 {
@@ -174,7 +174,7 @@ namespace RensaZa.PMS.Modules
                     try
                     {
                         //HeaderText是自定义的时候才需要更改
-                        if (col.HeaderText.ToString() != "" && col.Visible)
+                        if (col.HeaderText != "" && col.Visible)
                         {
                             // GetLanguageText is called twice for each element; both calls read
                             // the same loaded text, so they return the same value.
@@ -356,7 +356,7 @@ namespace RensaZa.PMS.Modules
                     {
                         if ((item as ToolStripDropDownItem).DropDownItems.Count > 0)
                         {
-                            SetItemText((item as ToolStripDropDownItem));
+                            SetItemText(item as ToolStripDropDownItem);
                         }
                     }
                 }
@@ -386,7 +386,7 @@ namespace RensaZa.PMS.Modules
                 {
                     if ((item as TreeNode).Nodes.Count > 0)
                     {
-                        SetNodeText((item as TreeNode));
+                        SetNodeText(item as TreeNode);
                     }
                 }
             }
@@ -448,11 +448,11 @@ namespace RensaZa.PMS.Modules
                         try
                         {
                             //HeaderText是自定义的时候才需要更改
-                            if (col.HeaderText.ToString() != "" && col.Visible)
+                            if (col.HeaderText != "" && col.Visible)
                             {
                                 // Only visible columns with a header are collected, the same
                                 // condition used when applying texts.
-                                dicDefaultText.Add(col.Name, col.HeaderText.ToString());
+                                dicDefaultText.Add(col.Name, col.HeaderText);
                             }
                         }
                         catch
@@ -636,7 +636,7 @@ namespace RensaZa.PMS.Modules
                     {
                         if ((item as TreeNode).Nodes.Count > 0)
                         {
-                            SetNodeDefaultText((item as TreeNode));
+                            SetNodeDefaultText(item as TreeNode);
                         }
                     }
                 }
@@ -717,7 +717,7 @@ namespace RensaZa.PMS.Modules
                 }
                 // The whole file is parsed again on every lookup, so translating a form parses it
                 // once for each control name.
-                JObject jObject = (Newtonsoft.Json.Linq.JObject)JsonConvert.DeserializeObject(_languageFileStr);
+                JObject jObject = (JObject)JsonConvert.DeserializeObject(_languageFileStr);
                 // A missing key gives null here, which GetLanguageText turns into "", meaning
                 // "keep the existing text".
                 Value = jObject?[key]?.ToString();
@@ -858,8 +858,7 @@ namespace RensaZa.PMS.Modules
             exportExcel = null;
             Excel.Application myExcel = exportExcel = new Excel.Application();
             exportWorker.ReportProgress(10);
-            Excel.Workbook myWorkbook;
-            myWorkbook = myExcel.Workbooks.Add(System.Type.Missing);
+            Excel.Workbook myWorkbook = myExcel.Workbooks.Add(System.Type.Missing);
             object Miss = System.Reflection.Missing.Value;
             object format = Excel.XlFileFormat.xlWorkbookNormal;
             Excel.Worksheet mysheet = (Excel.Worksheet)myWorkbook.Sheets[1];
@@ -886,8 +885,7 @@ namespace RensaZa.PMS.Modules
             }
             foreach (var key in keys)
             {
-                string str1 = c.ToString();
-                string str = str1 + (++i).ToString();
+                string str = c.ToString() + (++i).ToString();
                 range = mysheet.get_Range(str, str);
                 range.Value2 = key;
                 range.ColumnWidth = 20;
@@ -908,8 +906,7 @@ namespace RensaZa.PMS.Modules
                     fileInfos.Add(file);
                     // Each language file gets the next column letter from 'B' on, one char only,
                     // so more than 25 files would produce an invalid address.
-                    string str1 = (++c).ToString();
-                    string str = str1 + i.ToString();
+                    string str = (++c).ToString() + i.ToString();
                     range = mysheet.get_Range(str, str);
                     range.Value2 = file.Name.Replace(".json", "");
                     range.ColumnWidth = 30;
@@ -919,8 +916,7 @@ namespace RensaZa.PMS.Modules
                     GetValues(file.Name, keys, ref values);
                     foreach (var value in values)
                     {
-                        str1 = c.ToString();
-                        str = str1 + (++i).ToString();
+                        str = c.ToString() + (++i).ToString();
                         range = mysheet.get_Range(str, str);
                         range.Value2 = value;
                         range.ColumnWidth = 30;
@@ -957,13 +953,12 @@ namespace RensaZa.PMS.Modules
             if (!(objArray[1] is Excel.Workbook myWorkbook)) return;
             SaveFileDialog s = new SaveFileDialog();
             s.Filter = "excel file|*.xlsx; *.xls";
-            DialogResult dr = System.Windows.Forms.DialogResult.None;
-            dr = s.ShowDialog();
+            DialogResult dr = s.ShowDialog();
             string saveFilename = "";
             object Miss = System.Reflection.Missing.Value;
             if (dr == System.Windows.Forms.DialogResult.OK)
             {
-                saveFilename = s.FileName.ToString();
+                saveFilename = s.FileName;
                 try
                 {
                     myWorkbook.SaveAs(saveFilename, Miss, Miss, Miss, Miss, Miss, Excel.XlSaveAsAccessMode.xlExclusive, Miss, Miss, Miss, Miss, Miss);
@@ -1053,8 +1048,7 @@ namespace RensaZa.PMS.Modules
                 {
                     // Column names come from incrementing one char, so this handles at most 25
                     // language columns (B to Z); a 26th would address '[' and fail.
-                    string str1 = ((++c)).ToString();
-                    string str = str1 + "1";
+                    string str = (++c).ToString() + "1";
                     range = mysheet.get_Range(str, str);
                     if (range.Value2 == null)
                     {
@@ -1082,8 +1076,7 @@ namespace RensaZa.PMS.Modules
                         sw = new StringWriter();
                         jw = new JsonTextWriter(sw);
                         c++;
-                        string str1 = ((c)).ToString();
-                        string str = str1 + "1";
+                        string str = c.ToString() + "1";
                         range = mysheet.get_Range(str, str);
                         if (range.Value2 == null)
                         {
@@ -1093,15 +1086,13 @@ namespace RensaZa.PMS.Modules
                         jw.WriteStartObject();
                         while (true)
                         {
-                            str1 = "A";
-                            str = str1 + (++i).ToString();
+                            str = "A" + (++i).ToString();
                             range = mysheet.get_Range(str, str);
                             if (range.Value2 == null) break;
                             // The key column is read down to its first empty cell, so a blank row
                             // ends the language file there and any rows below it are dropped.
                             jw.WritePropertyName(range.Value2);
-                            str1 = ((c)).ToString();
-                            str = str1 + i.ToString();
+                            str = c.ToString() + i.ToString();
                             range = mysheet.get_Range(str, str);
                             // An empty translation cell is written as "", which GetLanguageText
                             // treats as missing, so that control keeps its current text.

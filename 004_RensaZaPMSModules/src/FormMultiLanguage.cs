@@ -44,13 +44,11 @@ namespace RensaZa.PMS.Modules {
 
             // Switching to the language already in use raises no event, so handlers run only on a
             // real change.
-            if (_currentLanguage ==
-                languageName) {
+            if (_currentLanguage == languageName) {
                 return;
             }
 
-            _currentLanguage =
-                languageName;
+            _currentLanguage = languageName;
 
             // The language is stored before handlers run, so they read the new CurrentLanguage.
             LanguageSwitchEvent?.Invoke();

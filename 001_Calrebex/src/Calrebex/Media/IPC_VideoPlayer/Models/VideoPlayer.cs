@@ -302,10 +302,8 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models
             byte[] fileBuffer = new byte[1048576];
             int len = reader.Read(fileBuffer, 0, fileBuffer.Length);
             reader.Close();
-            byte[] audioBuffer = new byte[len];
             byte[] spiltAudioBuffer = new byte[len];  // to store the audio data
             int flagNum = 0;
-            int audioStartFlag = 0;
             int audioWriteFlag = 0;
             // Each record has a 24-byte header with the type at offset 0 and the payload length at
             // offset 4, followed by the payload. The loop stops once fewer than 24 bytes remain.

@@ -73,9 +73,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.Models2
                     Thread.Sleep(500);
                 }
 
-                bool dequeueFlag;
-                Frame_WAV item;
-                dequeueFlag = _wavFramePool.TryDequeue(out item);
+                _wavFramePool.TryDequeue(out Frame_WAV item);
                 // Tops up by 5 once queued plus pending items fall below 3.
                 if (_wavFramePool.Count + _addCount < _queueLimit)
                 {
