@@ -449,12 +449,12 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
 
         private void BtnFullScreen_Click(object sender, EventArgs e)
         {
-            ExitFullScreen();
+            SwitchFullScreen();
         }
 
         private void BtnExitFullScreen_Click(object sender, EventArgs e)
         {
-            ExitFullScreen();
+            SwitchFullScreen();
         }
 
         private void BtnPlay_Click(object sender, EventArgs e)
@@ -462,9 +462,9 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
             this.IsPlay = !this.IsPlay;
         }
         /// <summary>
-        /// 退出全屏
+        /// 进入或退出全屏
         /// </summary>
-        private void ExitFullScreen()
+        private void SwitchFullScreen()
         {
             if (_isFullScreen)
             {
@@ -509,7 +509,7 @@ namespace Calrebex.Media.IPC_VideoPlayer.UI
             // control has focus; it only leaves full screen.
             if (e.KeyData == Keys.Escape && _isFullScreen)
             {
-                ExitFullScreen();
+                SwitchFullScreen();
             }
         }
 
